@@ -107,8 +107,34 @@ namespace POSManageDataDeliveryTransfer
 			return true;
 		}
 
+		/// <summary>
+		/// Writes every table of deliveryData.dsDeliveryData into the destination's table of the
+		/// same name in one transaction, so either the whole order arrives or nothing does.
+		/// </summary>
 		public static Boolean ReceiveDeliveryTransferOutDataAtDestination(MySqlConnection destinationConn, ref DeliveryTransferData deliveryData, ref String resultText)
 		{
+			MySqlTransaction receiveTrans;
+
+			receiveTrans = destinationConn.BeginTransaction(IsolationLevel.Serializable);
+
+			try
+			{
+				foreach (DataTable dtTable in deliveryData.dsDeliveryData.Tables)
+				{
+					ManageDeliveryTransferSQL.InsertDeliveryTransferOutDataTable(destinationConn, receiveTrans, dtTable);
+				}
+
+				receiveTrans.Commit();
+			}
+			catch (Exception ex)
+			{
+				receiveTrans.Rollback();
+
+				resultText = ex.ToString();
+				return false;
+			}
+
+			resultText = "";
 			return true;
 		}
 

@@ -151,5 +151,34 @@ namespace POSManageDataDeliveryTransfer
 			}
 			return dbUtil.sqlExecute(strSQL, objCnn);
 		}
+
+		/// <summary>
+		/// Inserts every row of dtTable into the table of the same name, inside objTrans. Column
+		/// names come from dtTable; values are passed as parameters, so DBNull stays NULL.
+		/// </summary>
+		public static Int32 InsertDeliveryTransferOutDataTable(MySqlConnection objCnn, MySqlTransaction objTrans, DataTable dtTable)
+		{
+			MySqlCommand objCmd;
+			String strSQL, strColumns = "", strValues = "";
+			Int32 i, rowsAffected = 0;
+
+			for (i = 0; i < dtTable.Columns.Count; i++)
+			{
+				strColumns += (i == 0 ? "`" : ", `") + dtTable.Columns[i].ColumnName + "`";
+				strValues += (i == 0 ? "@p" : ", @p") + i;
+			}
+			strSQL = "Insert INTO `" + dtTable.TableName + "`(" + strColumns + ") VALUES(" + strValues + ")";
+
+			foreach (DataRow dtRow in dtTable.Rows)
+			{
+				objCmd = new MySqlCommand(strSQL, objCnn, objTrans);
+				for (i = 0; i < dtTable.Columns.Count; i++)
+				{
+					objCmd.Parameters.AddWithValue("@p" + i, dtRow[i]);
+				}
+				rowsAffected += objCmd.ExecuteNonQuery();
+			}
+			return rowsAffected;
+		}
 	}
 }
