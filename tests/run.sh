@@ -2,7 +2,7 @@
 # Builds the library and runs its tests under Mono against MariaDB on 127.0.0.1, installing and starting what is missing.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-dpkg -s mono-devel mariadb-server >/dev/null 2>&1 || { apt-get update && apt-get install -y mono-devel mariadb-server; }
+dpkg -s mono-devel mariadb-server >/dev/null 2>&1 || { apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mono-devel mariadb-server; }
 if ! mysqladmin ping >/dev/null 2>&1; then
 	mysqld_safe --user=mysql --bind-address=127.0.0.1 >/dev/null 2>&1 &
 	for i in $(seq 60); do mysqladmin ping >/dev/null 2>&1 && break; sleep 1; done
