@@ -146,24 +146,24 @@ namespace POSManageDataDeliveryTransfer
 		public static Boolean UpdateSendToDestinationSuccessAtFromShop(MySqlConnection conn, ref DeliveryTransferData deliveryData, ref String resultText)
 		{
 			String sendTime;
-			MySqlTransaction deliverytTrans;
+			MySqlTransaction deliveryTrans;
 
 			sendTime = pRoMiSeUtil.pRoMiSeUtil.FormatDateTimeForMySQL(POSUtilSQL.GetServerCurrentDateTime(GlobalVariable.manageDBUtil, conn));
 
-			deliverytTrans = conn.BeginTransaction(IsolationLevel.Serializable);
+			deliveryTrans = conn.BeginTransaction(IsolationLevel.Serializable);
 
 			try
 			{
-				ManageDeliveryTransferSQL.UpdateSendToStatusInDeliveryTransferOut(GlobalVariable.manageDBUtil, conn, deliverytTrans, deliveryData.TransactionID, deliveryData.ComputerID, 1, sendTime, deliveryData.IsInFrontTable);
-				POSTransferTransactionAndGenerateSaleDocument.TransferDeliveryTransferOutFromFrontToRealTable(GlobalVariable.manageDBUtil, conn, deliverytTrans, deliveryData.TransactionID, deliveryData.ComputerID);
+				ManageDeliveryTransferSQL.UpdateSendToStatusInDeliveryTransferOut(GlobalVariable.manageDBUtil, conn, deliveryTrans, deliveryData.TransactionID, deliveryData.ComputerID, 1, sendTime, deliveryData.IsInFrontTable);
+				POSTransferTransactionAndGenerateSaleDocument.TransferDeliveryTransferOutFromFrontToRealTable(GlobalVariable.manageDBUtil, conn, deliveryTrans, deliveryData.TransactionID, deliveryData.ComputerID);
 
-				deliverytTrans.Commit();
+				deliveryTrans.Commit();
 			}
 			catch (Exception ex)
 			{
 				// Rollback undoes the status update along with any partial move, leaving the order
 				// where it was.
-				deliverytTrans.Rollback();
+				deliveryTrans.Rollback();
 
 				resultText = ex.ToString();
 				return false;
