@@ -66,15 +66,15 @@ namespace POSManageDataDeliveryTransfer
 				{
 					// DBNull values are replaced in the row so that Convert.ToString yields "" for
 					// every missing column.
-					if (System.Convert.IsDBNull(invViewDataTable.Rows[0]["InventoryName"]))
+					if (Convert.IsDBNull(invViewDataTable.Rows[0]["InventoryName"]))
 					{
 						invViewDataTable.Rows[0]["InventoryName"] = "";
 					}
-					if (System.Convert.IsDBNull(invViewDataTable.Rows[0]["IPAddress"]))
+					if (Convert.IsDBNull(invViewDataTable.Rows[0]["IPAddress"]))
 					{
 						invViewDataTable.Rows[0]["IPAddress"] = "";
 					}
-					if (System.Convert.IsDBNull(invViewDataTable.Rows[0]["DatabaseName"]))
+					if (Convert.IsDBNull(invViewDataTable.Rows[0]["DatabaseName"]))
 					{
 						invViewDataTable.Rows[0]["DatabaseName"] = "";
 					}
@@ -88,7 +88,7 @@ namespace POSManageDataDeliveryTransfer
 
 				// A null SendTime becomes DateTime.MinValue, so a never-sent order can be
 				// recognised by that value.
-				if (System.Convert.IsDBNull(transactionDataTable.Rows[0]["SendTime"]))
+				if (Convert.IsDBNull(transactionDataTable.Rows[0]["SendTime"]))
 				{
 					transactionDataTable.Rows[0]["SendTime"] = DateTime.MinValue;
 				}

@@ -11,7 +11,7 @@ namespace POSManageDataDeliveryTransfer
 		/// Returns six tables named after their source tables, each holding only the rows for this
 		/// ComputerID and TransactionID. A table can be empty when there are no rows.
 		/// </summary>
-		public static System.Data.DataSet ExportDeliveryTransferOutDataSet(CDBUtil dbUtil, MySqlConnection objCnn, Int32 transID, Int32 transComID)
+		public static DataSet ExportDeliveryTransferOutDataSet(CDBUtil dbUtil, MySqlConnection objCnn, Int32 transID, Int32 transComID)
 		{
 			DataSet dtSet = new DataSet();
 			DataTable dtTable;
