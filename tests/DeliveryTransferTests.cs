@@ -73,7 +73,7 @@ public class DeliveryTransferTests
 	}
 
 	[Fact]
-	public void J4_SecondCallUpdatesTheOneWorkingRowAndKeepsQuotes()
+	public void AddOrUpdateHeader_SecondCallUpdatesTheOneWorkingRowAndKeepsQuotes()
 	{
 		using (MySqlConnection conn = Open("127.0.0.1", "pos_from_shop"))
 		{
@@ -85,7 +85,7 @@ public class DeliveryTransferTests
 	}
 
 	[Fact]
-	public void J1_PreparesAWorkingTableOrderWithItsOwnRows()
+	public void Create_PreparesAWorkingTableOrderWithItsOwnRows()
 	{
 		using (MySqlConnection conn = Open("127.0.0.1", "pos_from_shop"))
 		{
@@ -103,7 +103,7 @@ public class DeliveryTransferTests
 	}
 
 	[Fact]
-	public void J1_MainTableOrderWithoutViewRow_AndMissingOrder()
+	public void Create_MainTableOrderWithoutViewRow_AndMissingOrder()
 	{
 		using (MySqlConnection conn = Open("127.0.0.1", "pos_from_shop"))
 		{
@@ -120,7 +120,7 @@ public class DeliveryTransferTests
 	}
 
 	[Fact]
-	public void J2_ReceivesEveryRowOnceAndRefusesTheSameOrderAgain()
+	public void Receive_WritesEveryRowOnceAndRefusesTheSameOrderAgain()
 	{
 		using (MySqlConnection conn = Open("127.0.0.1", "pos_from_shop"))
 		{
@@ -147,7 +147,7 @@ public class DeliveryTransferTests
 	}
 
 	[Fact]
-	public void J3_MovesTheSentHeaderOrLeavesItWhenTheMoveFails()
+	public void UpdateSendSuccess_MovesTheSentHeaderOrLeavesItWhenTheMoveFails()
 	{
 		using (MySqlConnection conn = Open("127.0.0.1", "pos_from_shop"))
 		{
